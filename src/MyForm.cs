@@ -1,5 +1,8 @@
 using System;
 using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace NormalOneVar
@@ -92,6 +95,126 @@ namespace NormalOneVar
 		void buttonClose_Click (object sender, System.EventArgs e)
 		{
 			this.Close();
+		}
+
+
+		[STAThread]
+		static void Main ()
+		{
+		    Application.Run(new MyForm());
+		}
+
+
+		void buttonGO_Click (object sender, System.EventArgs e)
+		{
+		    if (openFileDialog1.ShowDialog() == DialogResult.Cancel)
+		        return;
+
+		    // The graphs append to the result file, so choosing an existing one asks nothing.
+		    saveFileDialog1.OverwritePrompt = false;
+		    if (saveFileDialog1.ShowDialog() == DialogResult.Cancel)
+		        return;
+
+		    Go(openFileDialog1.FileName, saveFileDialog1.FileName);
+		}
+
+
+		/// <summary>
+		/// Estimates mu and sgm from the numbers in the file dataName, appends what it finds to the
+		/// file resultName and shows both posterior plots.
+		/// </summary>
+		internal void Go (string dataName, string resultName)
+		{
+		    const int NPilot = 1000;
+		    const int NBurn = 1000;
+		    const int NSimu = NBurn + Module1.GAUSS;
+		    System.Collections.Generic.List<double> data = new System.Collections.Generic.List<double>();
+		    string line, s;
+
+		    using (StreamReader sr = new StreamReader(dataName))
+		    {
+		        while ((line = sr.ReadLine()) != null)
+		            for (int k = 0; (s = SeekStr(line, k)) != ""; k++)
+		                data.Add(Double.Parse(s));
+		    }
+
+		    int n = data.Count;
+		    double m0 = data.Average();
+		    double sd0 = Math.Sqrt(data.Sum(x => (x - m0) * (x - m0)) / (n - 1));
+		    double GenMuSgm = sd0 / Math.Sqrt(n);
+		    double GenSDSgm = GenMuSgm;
+		    double* X = (double*)Marshal.AllocHGlobal(n * sizeof(double));
+		    Marshal.Copy(data.ToArray(), 0, (IntPtr)X, n);
+
+		    // Pilot chains, each on another part of the random stream, until both acceptance rates
+		    // lie within 0.3 to 0.5.
+		    int jump = 0;
+		    int ck;
+		    do
+		    {
+		        ck = 0;
+		        using (MCMC mc = new MCMC())
+		        {
+		            mc.Init(jump++, n, X, NPilot, m0, sd0, GenMuSgm, GenSDSgm);
+		            mc.do_mcmc();
+		            GenMuSgm = GenMuSgm * scale_sgm((double)mc.acpt_mean / NPilot, &ck);
+		            GenSDSgm = GenSDSgm * scale_sgm((double)mc.acpt_sd / NPilot, &ck);
+		        }
+		    }
+		    while (ck != 0);
+
+		    double rmu, rsd, pmu, psd;
+		    using (MCMC mc = new MCMC())
+		    {
+		        mc.Init(jump, n, X, NSimu, m0, sd0, GenMuSgm, GenSDSgm);
+		        mc.do_mcmc();
+		        rmu = (double)mc.acpt_mean / NSimu;
+		        rsd = (double)mc.acpt_sd / NSimu;
+		        Module1.u = Keep(mc.mean + NBurn + 1, Module1.u, out pmu);
+		        Module1.v = Keep(mc.sd + NBurn + 1, Module1.v, out psd);
+		    }
+		    Marshal.FreeHGlobal((IntPtr)X);
+
+		    using (StreamWriter fout = new StreamWriter(resultName, true))
+		    {
+		        fout.WriteLine(dataName);
+		        fout.WriteLine("n = " + n.ToString());
+		        fout.WriteLine("GenMuSgm = " + GenMuSgm.ToString());
+		        fout.WriteLine("GenSDSgm = " + GenSDSgm.ToString());
+		        fout.WriteLine("acpt(mu) = " + rmu.ToString("F3"));
+		        fout.WriteLine("acpt(sgm) = " + rsd.ToString("F3"));
+		        fout.WriteLine("Mean(mu) = " + pmu.ToString("F5"));
+		        fout.WriteLine("Mean(sgm) = " + psd.ToString("F5"));
+
+		        using (GraphMu gm = new GraphMu())
+		        {
+		            gm.fout = fout;
+		            gm.ShowDialog();
+		        }
+		        using (GraphSgm gs = new GraphSgm())
+		        {
+		            gs.fout = fout;
+		            gs.ShowDialog();
+		        }
+		    }
+		}
+
+
+		/// <summary>
+		/// Frees old and returns a new buffer holding the GAUSS draws at draws sorted ascending, with
+		/// their mean in avg.
+		/// </summary>
+		static double* Keep (double* draws, double* old, out double avg)
+		{
+		    double[] a = new double[Module1.GAUSS];
+		    Marshal.Copy((IntPtr)draws, a, 0, Module1.GAUSS);
+		    Array.Sort(a);
+		    avg = a.Average();
+		    if (old != null)
+		        Marshal.FreeHGlobal((IntPtr)old);
+		    double* p = (double*)Marshal.AllocHGlobal(Module1.GAUSS * sizeof(double));
+		    Marshal.Copy(a, 0, (IntPtr)p, Module1.GAUSS);
+		    return p;
 		}
 
 
