@@ -169,7 +169,9 @@ namespace NormalOneVar
 			double u;					//引数 u
 
 			Bitmap bitmap = new Bitmap(pw,ph);	//ビットマップクラスのインスタンスを作る
+			Image old = pictureBox1.Image;
 			pictureBox1.Image = bitmap;
+			if(old != null) old.Dispose();		//前のビットマップを捨てる
 			Graphics g = Graphics.FromImage(bitmap);
 			Brush brush = new SolidBrush(Color.White);
 			g.FillRectangle(brush,0,0,pw,ph);	//描く前に背景を白く塗る
@@ -193,7 +195,7 @@ namespace NormalOneVar
 			}
 			double[] y = new double[1001];			//各 u の値に対する目的関数の値を入れる 
 			// Parsed with the current culture, matching the F3 text. Non-numeric input throws
-			// FormatException.
+			// FormatException, so ReDraw checks the text first.
 			double p = Double.Parse(textBox1.Text);
 			for(i=0; i<1001; i++){
 				// 1001 points in 1000 equal steps, with both ends included: i = 1000 gives max.
@@ -280,10 +282,16 @@ namespace NormalOneVar
 			fout.WriteLine();
 			fout.WriteLine("k_w(mu) = " + p.ToString());
 			fout.WriteLine("Mod(mu) = " + uq.ToString("F5"));
+			g.Dispose(); pen.Dispose(); pen2.Dispose(); brush.Dispose(); brush2.Dispose(); font.Dispose();
 		}
 
 		private void buttonReDraw_Click (object sender, System.EventArgs e)
 		{
+			double p;
+			if(!Double.TryParse(textBox1.Text, out p)){
+				MessageBox.Show("kw must be a number.");	//前のグラフをそのまま残す
+				return;
+			}
 			DrawGraph();
 		}
 

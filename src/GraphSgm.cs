@@ -170,7 +170,9 @@ namespace NormalOneVar
 			double v;					//引数 v
 
 			Bitmap bitmap = new Bitmap(pw,ph);	//ビットマップクラスのインスタンスを作る
+			Image old = pictureBox1.Image;
 			pictureBox1.Image = bitmap;
+			if(old != null) old.Dispose();		//前のビットマップを捨てる
 			Graphics g = Graphics.FromImage(bitmap);
 			Brush brush = new SolidBrush(Color.White);
 			g.FillRectangle(brush,0,0,pw,ph);	//描く前に背景を白く塗る
@@ -194,7 +196,7 @@ namespace NormalOneVar
 			}
 			double[] y = new double[1001];			//各 v の値に対する目的関数の値を入れる 
 			// Parsed with the current culture, matching the F3 text. Non-numeric input throws
-			// FormatException.
+			// FormatException, so ReDraw checks the text first.
 			double p = Double.Parse(textBox1.Text);
 
 			//目的関数のプロット
@@ -284,10 +286,16 @@ namespace NormalOneVar
 			fout.WriteLine();
 			fout.WriteLine("k_w(sgm) = " + p.ToString());
 			fout.WriteLine("Mod(sgm) = " + vq.ToString("F5"));
+			g.Dispose(); pen.Dispose(); pen2.Dispose(); brush.Dispose(); brush2.Dispose(); font.Dispose();
 		}
 
 		private void buttonReDraw_Click (object sender, System.EventArgs e)
 		{
+			double p;
+			if(!Double.TryParse(textBox1.Text, out p)){
+				MessageBox.Show("kw must be a number.");	//前のグラフをそのまま残す
+				return;
+			}
 			DrawGraph();
 		}
 

@@ -26,6 +26,13 @@ public unsafe class GraphTests
 		Application.DoEvents();
 		f.Controls["textBox1"].Text = "0.2";
 		((Button)f.Controls["buttonReDraw"]).PerformClick();
+		Timer t = new Timer();
+		t.Interval = 300;
+		t.Tick += (s, e) => { foreach (Form o in Application.OpenForms.Cast<Form>().ToArray()) if (o != f) o.Close(); };
+		t.Start();
+		f.Controls["textBox1"].Text = "abc";
+		((Button)f.Controls["buttonReDraw"]).PerformClick();
+		t.Dispose();
 		f.Close();
 		fout.Flush();
 
