@@ -84,23 +84,9 @@ namespace NormalOneVar
 			n = vn;
 			NSimu = vNSimu;
 
-			uint meanBytes;
-			uint sdBytes;
-			int meanCount = vNSimu + 1;
-			// Each buffer holds NSimu+1 doubles, slot 0 being the start value; the limit keeps
-			// count*8 within uint, e.g. 1001 doubles take 8008 bytes.
-			if ((uint)meanCount <= 536870911U)
-				meanBytes = (uint)(meanCount << 3);
-			else
-				meanBytes = UInt32.MaxValue;
-			mean = (double *)Marshal.AllocHGlobal(new IntPtr((long)meanBytes));
-
-			int sdCount = NSimu + 1;
-			if ((uint)sdCount <= 536870911U)
-				sdBytes = (uint)(sdCount << 3);
-			else
-				sdBytes = UInt32.MaxValue;
-			sd = (double *)Marshal.AllocHGlobal(new IntPtr((long)sdBytes));
+			// Each buffer holds NSimu+1 doubles, slot 0 being the start value.
+			mean = (double *)Marshal.AllocHGlobal((NSimu + 1) * sizeof(double));
+			sd = (double *)Marshal.AllocHGlobal((NSimu + 1) * sizeof(double));
 
 			*mean = InitMean;
 			*sd = InitSD;
@@ -131,7 +117,7 @@ namespace NormalOneVar
 			{
 				do
 				{
-					if (No - (No / 1000 * 1000) == 0)
+					if (No % 1000 == 0)
 					{
 						dmf.ShowMessage(" " + No.ToString() + "/" + NSimu.ToString(), " ");
 					}
