@@ -189,10 +189,8 @@ namespace NormalOneVar
 			this.Update();							//実際にキャンバスに描く
 
 			double min,max;
-			unsafe{
-				min = Module1.u[0];
-				max = Module1.u[Module1.GAUSS-1];
-			}
+			min = Module1.u[0];
+			max = Module1.u[Module1.GAUSS-1];
 			double[] y = new double[1001];			//各 u の値に対する目的関数の値を入れる 
 			// Parsed with the current culture, matching the F3 text. Non-numeric input throws
 			// FormatException, so ReDraw checks the text first.
@@ -228,11 +226,9 @@ namespace NormalOneVar
 			double uq = k/1000.0*(max-min)+min;
 
 			double us1,us2;
-			unsafe{
-				// Indices at 2.5% and 97.5% of GAUSS, truncated: GAUSS = 10000 gives 250 and 9750.
-				us1 = Module1.u[(int)(Module1.GAUSS*0.025)];
-				us2 = Module1.u[(int)(Module1.GAUSS*0.975)];
-			}
+			// Indices at 2.5% and 97.5% of GAUSS, truncated: GAUSS = 10000 gives 250 and 9750.
+			us1 = Module1.u[(int)(Module1.GAUSS*0.025)];
+			us2 = Module1.u[(int)(Module1.GAUSS*0.975)];
 
 			//検定関数をプロットするための配列
 			Point[] para = new Point[1001];
@@ -251,10 +247,8 @@ namespace NormalOneVar
 			String s = "Mod(mu) = " + uq.ToString("F3");
 			s += "   95%CI = ["+us1.ToString("F3")+", "+us2.ToString("F3")+"]";
 			SizeF s2 = g.MeasureString(s,font);
-			unsafe{
-				// ypos(1.1) puts the title above the top edge of the box.
-				g.DrawString(s,font,brush2,(float)(xpos(0.5)-s2.Width*0.5),ypos(1.1));
-			}
+			// ypos(1.1) puts the title above the top edge of the box.
+			g.DrawString(s,font,brush2,(float)(xpos(0.5)-s2.Width*0.5),ypos(1.1));
 
 			// Fraction of the plotted range, e.g. min 0, max 2 and value 1.5 give 0.75. Needs max
 			// != min.

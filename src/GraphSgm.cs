@@ -190,10 +190,8 @@ namespace NormalOneVar
 			this.Update();							//実際にキャンバスに描く
 
 			double min,max;
-			unsafe{
-				min = Module1.v[0];
-				max = Module1.v[Module1.GAUSS-1];
-			}
+			min = Module1.v[0];
+			max = Module1.v[Module1.GAUSS-1];
 			double[] y = new double[1001];			//各 v の値に対する目的関数の値を入れる 
 			// Parsed with the current culture, matching the F3 text. Non-numeric input throws
 			// FormatException, so ReDraw checks the text first.
@@ -232,11 +230,9 @@ namespace NormalOneVar
 			double vq = k/1000.0*(max-min)+min;
 
 			double vs1,vs2;
-			unsafe{
-				// Indices at 2.5% and 97.5% of GAUSS, truncated: GAUSS = 10000 gives 250 and 9750.
-				vs1 = Module1.v[(int)(Module1.GAUSS*0.025)];
-				vs2 = Module1.v[(int)(Module1.GAUSS*0.975)];
-			}
+			// Indices at 2.5% and 97.5% of GAUSS, truncated: GAUSS = 10000 gives 250 and 9750.
+			vs1 = Module1.v[(int)(Module1.GAUSS*0.025)];
+			vs2 = Module1.v[(int)(Module1.GAUSS*0.975)];
 
 			//検定関数をプロットするための配列
 			Point[] para = new Point[1001];
@@ -255,14 +251,12 @@ namespace NormalOneVar
 			String s = "Mod(sgm) = " +vq.ToString("F3");
 			s += "   95%CI = ["+vs1.ToString("F3")+", "+vs2.ToString("F3")+"]";
 			SizeF s2 = g.MeasureString(s,font);
-			unsafe{
-				// ypos(1.1) puts the title above the top edge of the box.
-				g.DrawString(s,font,brush2,(float)(xpos(0.5)-s2.Width*0.5),ypos(1.1));
-			}
+			// ypos(1.1) puts the title above the top edge of the box.
+			g.DrawString(s,font,brush2,(float)(xpos(0.5)-s2.Width*0.5),ypos(1.1));
 
 			// Fraction of the plotted range, e.g. min 1, max 3 and value 2.5 give 0.75. Needs max
 			// != min.
-			double d2 = (vs2-min)/(max-min);					//us2 が占める位置
+			double d2 = (vs2-min)/(max-min);					//vs2 が占める位置
 			// The tick runs down from the axis by 2% of the box height, with its label centered
 			// just below.
 			g.DrawLine(pen,xpos(d2),ypos(0),xpos(d2),ypos(-0.02));
@@ -270,13 +264,13 @@ namespace NormalOneVar
 			s2 = g.MeasureString(s,font);
 			g.DrawString(s,font,brush2,(float)(xpos(d2)-s2.Width*0.5),ypos(-0.03));
 
-			d2 = (vs1-min)/(max-min);						//us1 が占める位置
+			d2 = (vs1-min)/(max-min);						//vs1 が占める位置
 			g.DrawLine(pen,xpos(d2),ypos(0),xpos(d2),ypos(-0.02));
 			s = vs1.ToString("F2");
 			s2 = g.MeasureString(s,font);
 			g.DrawString(s,font,brush2,(float)(xpos(d2)-s2.Width*0.5),ypos(-0.03));
 
-			d2 = (vq-min)/(max-min);						//uq が占める位置
+			d2 = (vq-min)/(max-min);						//vq が占める位置
 			g.DrawLine(pen,xpos(d2),ypos(0),xpos(d2),ypos(-0.02));
 			s = vq.ToString("F2");
 			s2 = g.MeasureString(s,font);
