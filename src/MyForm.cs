@@ -18,11 +18,11 @@ namespace NormalOneVar
 	    }
 
 
+		/// <summary>
+		/// Clean up any resources being used.
+		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
-		    /// <summary>
-		    /// Clean up any resources being used.
-		    /// </summary>
 			if(disposing)
 			{
 				try
@@ -237,7 +237,7 @@ namespace NormalOneVar
 		    SS[2] = ',';
 		    SS[3] = '腀';
 		    SS[4] = '/';
-		    StrList = str.Split(SS[0], SS[1], SS[2], SS[3], SS[4]);
+		    StrList = str.Split(SS);
 		    int Len = StrList.Length;
 		    N = -1;
 		    I = 0;
